@@ -150,15 +150,15 @@ namespace LANTEVAN.ImpressorSenhas
         {
             if (FormWindowState.Minimized == this.WindowState)
             {
-                if (Conectada)
+                if (Conectada && Listener == null)
                 {
                     tryIcon.BalloonTipText = "Listener iniciado - Porta:" + cboPortasSeriais.SelectedItem?.ToString();
                     tryIcon.ShowBalloonTip(500);
-                    this.Hide();
                     Listener = new ListenerDemo();
                     Listener.Porta = cboPortasSeriais.SelectedItem?.ToString();
                     Listener.WindowsPrinterName = cboWindowsPrintersDrivers.SelectedItem?.ToString();
                     Listener.StartListener();
+                    this.Hide();
                 }
 
             }
@@ -209,9 +209,9 @@ namespace LANTEVAN.ImpressorSenhas
             tryIcon.BalloonTipText = "Listener pausado";
             tryIcon.ShowBalloonTip(500);
             Listener?.StopListener();
-            Listener = null;
             this.Show();
             this.WindowState = FormWindowState.Normal;
+            Listener = null;
         }
 
         private void button1_Click(object sender, EventArgs e)

@@ -36,7 +36,8 @@ namespace LANTEVAN.ImpressorSenhas.Tests
                     using (var cliente = new WebClient())
                         return cliente.UploadString("http://localhost:5324/", corpo);
                 }
-                catch (WebException e) when (e.Status == WebExceptionStatus.ConnectFailure && DateTime.Now < limite)
+                // o listener sobe numa thread própria; logo depois de outro parar, o Mono às vezes ainda derruba a conexão
+                catch (WebException e) when (e.Response == null && DateTime.Now < limite)
                 {
                     Thread.Sleep(200);
                 }

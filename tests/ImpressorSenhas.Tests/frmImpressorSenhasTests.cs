@@ -98,6 +98,22 @@ namespace LANTEVAN.ImpressorSenhas.Tests
         }
 
         [Fact]
+        public void StatusImpr_NaPortaSerial_ImprimeOStatusECorta()
+        {
+            using (var form = Abrir())
+            using (var fecharAviso = new System.Windows.Forms.Timer { Interval = 500 })
+            {
+                // fecha a MessageBox com o status, que é modal
+                fecharAviso.Tick += (s, e) => Application.OpenForms[Application.OpenForms.Count - 1].Close();
+                fecharAviso.Start();
+                long inicio = Apoio.TamanhoPorta();
+                Apoio.Chamar(form, "button1_Click", null, null);
+
+                Assert.Equal("Staus da impressora: 1\n---- corte (modo 1) ----\n", Apoio.LerPorta(inicio, "corte"));
+            }
+        }
+
+        [Fact]
         public void Cortar_NaImpressora_ImprimeUmaPagina()
         {
             int concluidos = Apoio.TrabalhosConcluidos();

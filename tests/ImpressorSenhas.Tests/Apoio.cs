@@ -21,11 +21,6 @@ namespace LANTEVAN.ImpressorSenhas.Tests
         public const string Impressora = "Senhas";
         const string ArquivoPorta = "/var/tmp/impressora.txt";
 
-        static Apoio()
-        {
-            AppDomain.CurrentDomain.SetData("APP_CONFIG_FILE", typeof(Apoio).Assembly.Location + ".config");
-        }
-
         public static string Postar(string corpo, int segundos = 10)
         {
             var limite = DateTime.Now.AddSeconds(segundos);

@@ -1,6 +1,7 @@
 /* Stand-in do driver MP2032.dll da Bematech e da sua impressora serial: compilado em libMP2032.so,
    que o Mono carrega para DllImport("MP2032.dll"). Escreve na porta (dispositivo ou arquivo)
    uma linha por chamada, no lugar do que a impressora imprimiria. */
+#include <fcntl.h>
 #include <stdio.h>
 #include <string.h>
 
@@ -8,7 +9,9 @@ static FILE *porta = NULL;
 
 int IniciaPorta(const char *nome)
 {
-    FILE *nova = nome ? fopen(nome, "a") : NULL;
+    /* como uma porta de verdade, não cria o que não existe */
+    int fd = nome ? open(nome, O_WRONLY | O_APPEND | O_NOCTTY) : -1;
+    FILE *nova = fd >= 0 ? fdopen(fd, "a") : NULL;
     if (nova == NULL)
         return 0;
     if (porta != NULL)

@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -106,6 +107,20 @@ namespace LANTEVAN.ImpressorSenhas.Tests
         public static void Chamar(object objeto, string metodo, params object[] argumentos)
         {
             objeto.GetType().GetMethod(metodo, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(objeto, argumentos);
+        }
+
+        /// <summary>Chama o botão como o clique (com sender): fecha a MessageBox que ele abre e devolve o título dela, ou null se nenhuma abriu.</summary>
+        public static string Clicar(Form form, string metodo)
+        {
+            string titulo = null;
+            using (var fecharAviso = new System.Windows.Forms.Timer { Interval = 500 })
+            {
+                // a MessageBox é modal: o timer roda no laço dela
+                fecharAviso.Tick += (s, e) => { var aviso = Application.OpenForms[Application.OpenForms.Count - 1]; titulo = aviso.Text; aviso.Close(); };
+                fecharAviso.Start();
+                Chamar(form, metodo, form, EventArgs.Empty);
+            }
+            return titulo;
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Net;
 using System.Threading;
 using Xunit;
@@ -9,7 +10,7 @@ namespace LANTEVAN.ImpressorSenhas.Tests
         const string Ticket = "senha=A001&local=Guiche+1&data=10%2F12%2F2026";
 
         [Fact]
-        public void SenhaNaPortaSerial_ImprimeBmpGiradoOuHorizontalECorta()
+        public void SenhaNaPortaSerial_ImprimeBmpGiradoOuHorizontalECorta_OuRespondeErro()
         {
             var listener = new ListenerDemo { Porta = Apoio.Porta };
             listener.StartListener();
@@ -22,10 +23,17 @@ namespace LANTEVAN.ImpressorSenhas.Tests
                 inicio = Apoio.TamanhoPorta();
                 Assert.StartsWith("Erro=false\n", Apoio.Postar(Ticket + "&horizontal=1"));
                 Assert.Matches(@"angulo 0\]\n---- corte", Apoio.LerPorta(inicio, "corte"));
+
+                // sem poder gravar o tmp.bmp, a resposta diz que houve erro
+                File.Delete("tmp.bmp");
+                Directory.CreateDirectory("tmp.bmp");
+                Assert.StartsWith("Erro=true\n", Apoio.Postar(Ticket));
             }
             finally
             {
                 listener.StopListener();
+                if (Directory.Exists("tmp.bmp"))
+                    Directory.Delete("tmp.bmp");
             }
         }
 
@@ -47,7 +55,7 @@ namespace LANTEVAN.ImpressorSenhas.Tests
         }
 
         [Fact]
-        public void SenhaNaImpressoraDesativada_RespondeZero()
+        public void SenhaNaImpressoraDesativada_RespondeZero_EUmDepoisDeReativada()
         {
             var listener = new ListenerDemo { WindowsPrinterName = Apoio.Impressora };
             listener.StartListener();
@@ -55,6 +63,10 @@ namespace LANTEVAN.ImpressorSenhas.Tests
             try
             {
                 Assert.Equal("0", Apoio.Postar(Ticket));
+                Apoio.Executar("cancel", "-a " + Apoio.Impressora);
+                Apoio.Executar("cupsenable", Apoio.Impressora);
+                // reativada, a próxima senha sai sem reiniciar o listener
+                Assert.Equal("1", Apoio.Postar(Ticket));
             }
             finally
             {

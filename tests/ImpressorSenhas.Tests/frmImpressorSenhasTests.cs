@@ -7,7 +7,7 @@ using Xunit;
 namespace LANTEVAN.ImpressorSenhas.Tests
 {
     /// <summary>
-    /// Os trabalhos do formulário, chamados como os botões os chamam (sender null: sem MessageBox).
+    /// Os trabalhos do formulário, chamados como os botões os chamam (sender null: sem MessageBox; Apoio.Clicar fecha a que abrir).
     /// Cada formulário começa com a porta serial salva, como o programa a deixa ao configurá-la
     /// (o App.config dos testes já a traz: o Mono lê as appSettings uma só vez por processo).
     /// Pedem um DISPLAY, e o da bandeja um gerenciador de janelas.
@@ -64,22 +64,24 @@ namespace LANTEVAN.ImpressorSenhas.Tests
         }
 
         [Fact]
-        public void ConfigurarPorta_NaImpressoraDesativada_NaoConectaNemSalva()
+        public void ConfigurarPorta_NaImpressoraDesativada_AvisaENaoConectaNemSalva()
         {
             using (var form = Abrir())
             {
                 EscolherImpressora(form);
                 string salvo = Apoio.LerConfig("printerType") + Apoio.LerConfig("printerReference");
                 Apoio.Executar("cupsdisable", Apoio.Impressora);
+                string aviso;
                 try
                 {
-                    Apoio.Chamar(form, "cmdConfigurarPorta_Click", null, null);
+                    aviso = Apoio.Clicar(form, "cmdConfigurarPorta_Click");
                 }
                 finally
                 {
                     Apoio.Executar("cupsenable", Apoio.Impressora);
                 }
 
+                Assert.Equal("Aviso", aviso);
                 Assert.False((bool)Apoio.Membro(form, "Conectada"));
                 Assert.Equal(salvo, Apoio.LerConfig("printerType") + Apoio.LerConfig("printerReference"));
             }
@@ -98,18 +100,28 @@ namespace LANTEVAN.ImpressorSenhas.Tests
         }
 
         [Fact]
-        public void StatusImpr_NaPortaSerial_ImprimeOStatusECorta()
+        public void StatusImpr_SoNaPortaSerial_ImprimeOStatusECorta()
         {
             using (var form = Abrir())
-            using (var fecharAviso = new System.Windows.Forms.Timer { Interval = 500 })
             {
-                // fecha a MessageBox com o status, que é modal
-                fecharAviso.Tick += (s, e) => Application.OpenForms[Application.OpenForms.Count - 1].Close();
-                fecharAviso.Start();
                 long inicio = Apoio.TamanhoPorta();
-                Apoio.Chamar(form, "button1_Click", null, null);
-
+                Apoio.Clicar(form, "button1_Click");
                 Assert.Equal("Staus da impressora: 1\n---- corte (modo 1) ----\n", Apoio.LerPorta(inicio, "corte"));
+
+                // com a impressora configurada, a porta serial que ficou aberta não é consultada
+                EscolherImpressora(form);
+                try
+                {
+                    Apoio.Chamar(form, "cmdConfigurarPorta_Click", null, null);
+                    inicio = Apoio.TamanhoPorta();
+                    Apoio.Clicar(form, "button1_Click");
+                    Thread.Sleep(1000);
+                    Assert.Equal(inicio, Apoio.TamanhoPorta());
+                }
+                finally
+                {
+                    Apoio.SalvarConfig("serial", Apoio.Porta);
+                }
             }
         }
 

@@ -152,7 +152,7 @@ namespace LANTEVAN.ImpressorSenhas
                 oPrint.PrinterSettings.PrinterName = WindowsPrinterName;
                 oPrint.PrintPage += oPrint_PrintPage;
                 oPrint.Print();
-                Conectado = IsPrinterOk(WindowsPrinterName, 1000) ;
+                return IsPrinterOk(WindowsPrinterName, 1000);
             }
             return Conectado;
         }
@@ -275,6 +275,7 @@ namespace LANTEVAN.ImpressorSenhas
             catch (Exception ex)
             {
                 log.MensagemLog += "\nEx impressao: " + ex.Message + " - " + ex.StackTrace;
+                log.Erro = true;
             }
 
             return log;

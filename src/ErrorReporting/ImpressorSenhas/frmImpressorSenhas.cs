@@ -96,6 +96,8 @@ namespace LANTEVAN.ImpressorSenhas
 
                 }
             }
+            else if (sender != null)
+                MessageBox.Show("Erro ao conectar na porta " + (cboPortasSeriais.SelectedItem ?? cboWindowsPrintersDrivers.SelectedItem), "Aviso");
         }
 
         private void cmdImprimirTeste_Click(object sender, EventArgs e)
@@ -216,7 +218,7 @@ namespace LANTEVAN.ImpressorSenhas
 
         private void button1_Click(object sender, EventArgs e)
         {
-            if (!Conectada)
+            if (!Conectada || cboPortasSeriais.SelectedIndex == -1)
             {
                 MessageBox.Show("Porta não configurada");
                 return;

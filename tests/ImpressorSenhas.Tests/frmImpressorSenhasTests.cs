@@ -16,7 +16,10 @@ namespace LANTEVAN.ImpressorSenhas.Tests
     {
         static frmImpressorSenhas Abrir()
         {
+            long inicio = Apoio.TamanhoPorta();
             var form = new frmImpressorSenhas();
+            // o que o início imprime chega à porta pelo socat depois: espera, para não cair no teste seguinte
+            Apoio.LerPorta(inicio, "corte");
             // no Mono, o NotifyIcon descartado pelo seu container trava o descarregamento do AppDomain dos testes
             var icone = (NotifyIcon)Apoio.Membro(form, "tryIcon");
             ((IContainer)Apoio.Membro(form, "components")).Remove(icone);

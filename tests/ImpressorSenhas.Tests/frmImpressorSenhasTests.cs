@@ -108,7 +108,7 @@ namespace LANTEVAN.ImpressorSenhas.Tests
             using (var form = Abrir())
             {
                 long inicio = Apoio.TamanhoPorta();
-                Apoio.Clicar(form, "button1_Click");
+                Apoio.Clicar(form, "cmdStatusImpressora_Click");
                 Assert.Equal("Staus da impressora: 1\n---- corte (modo 1) ----\n", Apoio.LerPorta(inicio, "corte"));
 
                 // com a impressora configurada, a porta serial que ficou aberta não é consultada
@@ -117,7 +117,7 @@ namespace LANTEVAN.ImpressorSenhas.Tests
                 {
                     Apoio.Chamar(form, "cmdConfigurarPorta_Click", null, null);
                     inicio = Apoio.TamanhoPorta();
-                    Apoio.Clicar(form, "button1_Click");
+                    Apoio.Clicar(form, "cmdStatusImpressora_Click");
                     Thread.Sleep(1000);
                     Assert.Equal(inicio, Apoio.TamanhoPorta());
                 }

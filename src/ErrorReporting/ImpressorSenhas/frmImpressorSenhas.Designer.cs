@@ -43,7 +43,7 @@ namespace LANTEVAN.ImpressorSenhas
             this.lblWindowsPrintersDrivers = new System.Windows.Forms.Label();
             this.picImagemImpressao = new System.Windows.Forms.PictureBox();
             this.timStartListner = new System.Windows.Forms.Timer(this.components);
-            this.button1 = new System.Windows.Forms.Button();
+            this.cmdStatusImpressora = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.picImagemImpressao)).BeginInit();
             this.SuspendLayout();
             // 
@@ -166,22 +166,22 @@ namespace LANTEVAN.ImpressorSenhas
             this.timStartListner.Interval = 1000;
             this.timStartListner.Tick += new System.EventHandler(this.timStartListnet_Tick);
             // 
-            // button1
+            // cmdStatusImpressora
             // 
-            this.button1.Location = new System.Drawing.Point(351, 76);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(99, 23);
-            this.button1.TabIndex = 12;
-            this.button1.Text = "Status impr";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.cmdStatusImpressora.Location = new System.Drawing.Point(351, 76);
+            this.cmdStatusImpressora.Name = "cmdStatusImpressora";
+            this.cmdStatusImpressora.Size = new System.Drawing.Size(99, 23);
+            this.cmdStatusImpressora.TabIndex = 12;
+            this.cmdStatusImpressora.Text = "Status impr";
+            this.cmdStatusImpressora.UseVisualStyleBackColor = true;
+            this.cmdStatusImpressora.Click += new System.EventHandler(this.cmdStatusImpressora_Click);
             // 
             // frmImpressorSenhas
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(464, 116);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.cmdStatusImpressora);
             this.Controls.Add(this.picImagemImpressao);
             this.Controls.Add(this.lblWindowsPrintersDrivers);
             this.Controls.Add(this.lblPortasSeriais);
@@ -220,6 +220,6 @@ namespace LANTEVAN.ImpressorSenhas
         private System.Windows.Forms.Label lblWindowsPrintersDrivers;
         private System.Windows.Forms.PictureBox picImagemImpressao;
         private System.Windows.Forms.Timer timStartListner;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button cmdStatusImpressora;
     }
 }

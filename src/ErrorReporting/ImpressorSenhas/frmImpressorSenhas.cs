@@ -216,7 +216,7 @@ namespace LANTEVAN.ImpressorSenhas
             Listener = null;
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void cmdStatusImpressora_Click(object sender, EventArgs e)
         {
             if (!Conectada || cboPortasSeriais.SelectedIndex == -1)
             {

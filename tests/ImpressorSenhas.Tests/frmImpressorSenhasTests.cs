@@ -21,7 +21,7 @@ namespace LANTEVAN.ImpressorSenhas.Tests
             // o que o início imprime chega à porta pelo socat depois: espera, para não cair no teste seguinte
             Apoio.LerPorta(inicio, "corte");
             // no Mono, o NotifyIcon descartado pelo seu container trava o descarregamento do AppDomain dos testes
-            var icone = (NotifyIcon)Apoio.Membro(form, "tryIcon");
+            var icone = (NotifyIcon)Apoio.Membro(form, "trayIcon");
             ((IContainer)Apoio.Membro(form, "components")).Remove(icone);
             form.Disposed += (s, e) => icone.Dispose();
             return form;
@@ -153,7 +153,7 @@ namespace LANTEVAN.ImpressorSenhas.Tests
                     Esperar(() => !form.Visible);
                     Assert.Equal(string.Empty, Apoio.Postar("x"));
 
-                    Apoio.Chamar(form, "tryIcon_mouseDoubleClick", null, null);
+                    Apoio.Chamar(form, "trayIcon_MouseDoubleClick", null, null);
                     Esperar(() => form.WindowState == FormWindowState.Normal);
                     Assert.True(form.Visible);
                     Assert.Throws<System.Net.WebException>(() => Apoio.Postar("x", 0));
@@ -164,7 +164,7 @@ namespace LANTEVAN.ImpressorSenhas.Tests
                 }
                 finally
                 {
-                    Apoio.Chamar(form, "tryIcon_mouseDoubleClick", null, null);
+                    Apoio.Chamar(form, "trayIcon_MouseDoubleClick", null, null);
                 }
             }
         }

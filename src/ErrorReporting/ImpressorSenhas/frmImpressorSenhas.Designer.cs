@@ -36,7 +36,7 @@ namespace LANTEVAN.ImpressorSenhas
             this.retImpressao = new System.Windows.Forms.Label();
             this.txtTextoImpressao = new System.Windows.Forms.TextBox();
             this.cmdCortarPapel = new System.Windows.Forms.Button();
-            this.tryIcon = new System.Windows.Forms.NotifyIcon(this.components);
+            this.trayIcon = new System.Windows.Forms.NotifyIcon(this.components);
             this.cboPortasSeriais = new System.Windows.Forms.ComboBox();
             this.cboWindowsPrintersDrivers = new System.Windows.Forms.ComboBox();
             this.lblPortasSeriais = new System.Windows.Forms.Label();
@@ -104,13 +104,13 @@ namespace LANTEVAN.ImpressorSenhas
             this.cmdCortarPapel.UseVisualStyleBackColor = true;
             this.cmdCortarPapel.Click += new System.EventHandler(this.cmdCortarPapel_Click);
             // 
-            // tryIcon
+            // trayIcon
             // 
-            this.tryIcon.BalloonTipTitle = "Impressor de senhas LANTEVAN";
-            this.tryIcon.Icon = ((System.Drawing.Icon)(resources.GetObject("tryIcon.Icon")));
-            this.tryIcon.Text = "Impressor de senhas LANTEVAN";
-            this.tryIcon.Visible = true;
-            this.tryIcon.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.tryIcon_mouseDoubleClick);
+            this.trayIcon.BalloonTipTitle = "Impressor de senhas LANTEVAN";
+            this.trayIcon.Icon = ((System.Drawing.Icon)(resources.GetObject("trayIcon.Icon")));
+            this.trayIcon.Text = "Impressor de senhas LANTEVAN";
+            this.trayIcon.Visible = true;
+            this.trayIcon.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.trayIcon_MouseDoubleClick);
             // 
             // cboPortasSeriais
             // 
@@ -213,7 +213,7 @@ namespace LANTEVAN.ImpressorSenhas
         private System.Windows.Forms.Label retImpressao;
         private System.Windows.Forms.TextBox txtTextoImpressao;
         private System.Windows.Forms.Button cmdCortarPapel;
-        private System.Windows.Forms.NotifyIcon tryIcon;
+        private System.Windows.Forms.NotifyIcon trayIcon;
         private System.Windows.Forms.ComboBox cboPortasSeriais;
         private System.Windows.Forms.ComboBox cboWindowsPrintersDrivers;
         private System.Windows.Forms.Label lblPortasSeriais;

@@ -154,8 +154,8 @@ namespace LANTEVAN.ImpressorSenhas
             {
                 if (Conectada && Listener == null)
                 {
-                    tryIcon.BalloonTipText = "Listener iniciado - Porta:" + cboPortasSeriais.SelectedItem?.ToString();
-                    tryIcon.ShowBalloonTip(500);
+                    trayIcon.BalloonTipText = "Listener iniciado - Porta:" + cboPortasSeriais.SelectedItem?.ToString();
+                    trayIcon.ShowBalloonTip(500);
                     Listener = new ListenerDemo();
                     Listener.Porta = cboPortasSeriais.SelectedItem?.ToString();
                     Listener.WindowsPrinterName = cboWindowsPrintersDrivers.SelectedItem?.ToString();
@@ -206,10 +206,10 @@ namespace LANTEVAN.ImpressorSenhas
             timStartListner.Enabled = false;
         }
 
-        private void tryIcon_mouseDoubleClick(object sender, MouseEventArgs e)
+        private void trayIcon_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            tryIcon.BalloonTipText = "Listener pausado";
-            tryIcon.ShowBalloonTip(500);
+            trayIcon.BalloonTipText = "Listener pausado";
+            trayIcon.ShowBalloonTip(500);
             Listener?.StopListener();
             this.Show();
             this.WindowState = FormWindowState.Normal;

@@ -42,7 +42,7 @@ namespace LANTEVAN.ImpressorSenhas
             this.lblPortasSeriais = new System.Windows.Forms.Label();
             this.lblWindowsPrintersDrivers = new System.Windows.Forms.Label();
             this.picImagemImpressao = new System.Windows.Forms.PictureBox();
-            this.timStartListner = new System.Windows.Forms.Timer(this.components);
+            this.timStartListener = new System.Windows.Forms.Timer(this.components);
             this.cmdStatusImpressora = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.picImagemImpressao)).BeginInit();
             this.SuspendLayout();
@@ -161,10 +161,10 @@ namespace LANTEVAN.ImpressorSenhas
             this.picImagemImpressao.TabIndex = 11;
             this.picImagemImpressao.TabStop = false;
             // 
-            // timStartListner
+            // timStartListener
             // 
-            this.timStartListner.Interval = 1000;
-            this.timStartListner.Tick += new System.EventHandler(this.timStartListnet_Tick);
+            this.timStartListener.Interval = 1000;
+            this.timStartListener.Tick += new System.EventHandler(this.timStartListener_Tick);
             // 
             // cmdStatusImpressora
             // 
@@ -219,7 +219,7 @@ namespace LANTEVAN.ImpressorSenhas
         private System.Windows.Forms.Label lblPortasSeriais;
         private System.Windows.Forms.Label lblWindowsPrintersDrivers;
         private System.Windows.Forms.PictureBox picImagemImpressao;
-        private System.Windows.Forms.Timer timStartListner;
+        private System.Windows.Forms.Timer timStartListener;
         private System.Windows.Forms.Button cmdStatusImpressora;
     }
 }

@@ -45,7 +45,7 @@ namespace LANTEVAN.ImpressorSenhas
             }
 
 
-            timStartListner.Enabled = true;
+            timStartListener.Enabled = true;
         }
 
         private void cmdConfigurarPorta_Click(object sender, EventArgs e)
@@ -199,11 +199,11 @@ namespace LANTEVAN.ImpressorSenhas
             ConfigurationManager.RefreshSection("appSettings");
         }
 
-        private void timStartListnet_Tick(object sender, EventArgs e)
+        private void timStartListener_Tick(object sender, EventArgs e)
         {
             if (Conectada)
                 this.WindowState = FormWindowState.Minimized;
-            timStartListner.Enabled = false;
+            timStartListener.Enabled = false;
         }
 
         private void trayIcon_MouseDoubleClick(object sender, MouseEventArgs e)

@@ -141,7 +141,7 @@ namespace LANTEVAN.ImpressorSenhas
             fSenhaPreferencial.DrawString(senha.Data, new Font("Tahoma", 10), Brushes.Black, rectf2, new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center });
             fSenhaPreferencial.Flush();
             imagemSenhaPreferencial.Save("tmp.bmp", System.Drawing.Imaging.ImageFormat.Bmp);
-            SenhaBimap = (Bitmap)imagemSenhaPreferencial.Clone();
+            SenhaBitmap = (Bitmap)imagemSenhaPreferencial.Clone();
             imagemSenhaPreferencial.Dispose();
 
             Thread.Sleep(200);
@@ -157,10 +157,10 @@ namespace LANTEVAN.ImpressorSenhas
             return Conectado;
         }
 
-        private Bitmap SenhaBimap { get; set; }
+        private Bitmap SenhaBitmap { get; set; }
         void oPrint_PrintPage(object sender, PrintPageEventArgs e)
         {
-            e.Graphics.DrawImage(SenhaBimap, 0, 0);
+            e.Graphics.DrawImage(SenhaBitmap, 0, 0);
         }
 
 

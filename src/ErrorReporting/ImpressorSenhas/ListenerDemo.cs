@@ -64,7 +64,6 @@ namespace LANTEVAN.ImpressorSenhas
                     HttpListenerResponse response = context.Response;
                     response.AppendHeader("Access-Control-Allow-Origin", "*");
                     string responseString = string.Empty;
-                    string filepath = string.Empty;
                     if (senha != null && senha.Senha != null)
                     {
                         if (!string.IsNullOrEmpty(Porta))
@@ -253,9 +252,9 @@ namespace LANTEVAN.ImpressorSenhas
                 }
 
                 log.MensagemLog += "\nselecionando qualidade 4 - ";
-                var status1 = MP2032.ConfiguraModeloImpressora(5);
+                MP2032.ConfiguraModeloImpressora(5);
 
-                int retia = MP2032.AjustaLarguraPapel(80);
+                MP2032.AjustaLarguraPapel(80);
                 MP2032.SelecionaQualidadeImpressao(1);
                 log.MensagemLog += "\nqualidade 4 selecionada - ";
                 log.MensagemLog += "\nchamando ImprimeBmpEspecial - ";

@@ -104,7 +104,7 @@ namespace LANTEVAN.ImpressorSenhas
         {
             if (cboPortasSeriais.SelectedIndex != -1)
             {
-                int rt = MP2032.FormataTX(txtTextoImpressao.Text, 2, 0, 0, 1, 0);
+                MP2032.FormataTX(txtTextoImpressao.Text, 2, 0, 0, 1, 0);
                 MP2032.AcionaGuilhotina(1);
             }
 
@@ -224,7 +224,7 @@ namespace LANTEVAN.ImpressorSenhas
                 return;
             }
             int status = MP2032.Le_Status();
-            int rt = MP2032.FormataTX("Staus da impressora: " + status.ToString(), 2, 0, 0, 1, 0);
+            MP2032.FormataTX("Staus da impressora: " + status.ToString(), 2, 0, 0, 1, 0);
             MP2032.AcionaGuilhotina(1);
             MessageBox.Show("Staus da impressora: " + status.ToString());
         }
